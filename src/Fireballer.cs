@@ -1,0 +1,41 @@
+using UnityEngine;
+using System.Collections;
+
+public class Fireballer : MonoBehaviour {
+
+    private GameObject projectilePrefab;
+    public Transform ShootingPoint;
+
+	public void Start ()
+    {
+        projectilePrefab = ResourcesService.Load<GameObject>("Prefabs/FireballProjectile");
+        Invoke("Shoot", Random.Range(1f, 2f));
+	}
+
+    private void Shoot()
+    {
+        StartCoroutine(ShootImpl());
+        Invoke("Shoot", Random.Range(1f, 2f));
+    }
+
+
+    private IEnumerator ShootImpl()
+    {
+        float delay = 0.05f;
+        ShootOne(Vector3.forward);
+        yield return new WaitForSeconds(delay);
+        ShootOne(Vector3.left);
+        yield return new WaitForSeconds(delay);
+        ShootOne(Vector3.back);
+        yield return new WaitForSeconds(delay);
+        ShootOne(Vector3.right);
+    }
+
+    private void ShootOne(Vector3 direction)
+    {
+        var o = (GameObject)GameObject.Instantiate(projectilePrefab);
+        var c = o.GetComponent<WeaponProjectile>();
+        c.transform.position = ShootingPoint.position;
+        c.Shoot(direction, 10f, 100f, 40, "Fireballer");
+    }
+}

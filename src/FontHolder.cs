@@ -1,0 +1,6 @@
+using UnityEngine;
+
+class FontHolder : MonoBehaviour
+{
+    public Font Font;
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class Music : MonoBehaviour {
+	public static GameObject Instance;
+
+	public void Start() {
+		Instance = gameObject;
+		DontDestroyOnLoad(gameObject);
+	}
+	
+}
