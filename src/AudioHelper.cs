@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public static class AudioHelper
+{
+    public static void PlayClip(AudioClip clip)
+    {
+        AudioSource.PlayClipAtPoint(clip, Vector3.zero);
+    }
+}

@@ -1,0 +1,3 @@
+public interface IPlayerWeapon {
+	void UseWeapon(Player player);
+}

@@ -1,0 +1,6 @@
+public enum ObstacleKind
+{
+    Geometry,
+    WallToWall,
+    Prefab
+}
