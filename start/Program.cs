@@ -90,7 +90,7 @@ public static class Program
         if (player == null)
             return;
         var target = Object.FindObjectsOfType<Transform>()
-            .Where(transform => transform.gameObject.name == name)
+            .Where(transform => transform.gameObject.name == name && Touchable(transform))
             .OrderBy(transform => Vector3.Distance(transform.position, player.transform.position))
             .FirstOrDefault();
         for (int frame = 0; frame < 20 * 30 && player != null && target != null && !Touches(player, target); frame++)
@@ -104,10 +104,15 @@ public static class Program
         }
     }
 
-    private static bool Touches(GameObject player, Transform target)
+    private static bool Touchable(Transform target)
     {
         var collider = target.GetComponent<Collider>();
-        return collider != null && player.GetComponent<Collider>().bounds.Intersects(collider.bounds);
+        return collider != null && collider.enabled;
+    }
+
+    private static bool Touches(GameObject player, Transform target)
+    {
+        return Touchable(target) && player.GetComponent<Collider>().bounds.Intersects(target.GetComponent<Collider>().bounds);
     }
 
     private static AudioClip Clip(string name)
