@@ -128,12 +128,11 @@ public static class Program
         return child;
     }
 
-    private static T Collider<T>(GameObject gameObject, bool isTrigger, float size) where T : BoxCollider, new()
+    private static void AddBox(GameObject gameObject, bool isTrigger, float size)
     {
-        var collider = gameObject.AddComponent<T>();
+        var collider = gameObject.AddComponent<BoxCollider>();
         collider.isTrigger = isTrigger;
         collider.size = Vector3.one * size;
-        return collider;
     }
 
     private static void Prefab(string path, Func<GameObject> build)
@@ -162,7 +161,7 @@ public static class Program
         Prefab("Prefabs/Fireballer", () =>
         {
             var fireballer = new GameObject("Fireballer") { tag = "Fireballer" };
-            Collider<BoxCollider>(fireballer, false, 1f);
+            AddBox(fireballer, false, 1f);
             fireballer.AddComponent<Fireballer>().ShootingPoint = Child(fireballer, "ShootingPoint", new Vector3(0f, -0.4f, 0f)).transform;
             return fireballer;
         });
@@ -170,14 +169,14 @@ public static class Program
         {
             var projectile = new GameObject("FireballProjectile");
             projectile.AddComponent<WeaponProjectile>();
-            Collider<BoxCollider>(projectile, true, 0.3f);
+            AddBox(projectile, true, 0.3f);
             return projectile;
         });
         Prefab("Prefabs/KnifePickup", () =>
         {
             var pickup = new GameObject("KnifePickup");
             pickup.AddComponent<KnifePickup>().PickupSound = Clip("PickupSound");
-            Collider<BoxCollider>(pickup, true, 1f);
+            AddBox(pickup, true, 1f);
             return pickup;
         });
         Prefab("Prefabs/KnifeWeapon", () =>
@@ -197,7 +196,7 @@ public static class Program
         Prefab("Prefabs/Trap", () =>
         {
             var trap = new GameObject("Trap");
-            Collider<BoxCollider>(trap, false, 1f);
+            AddBox(trap, false, 1f);
             return trap;
         });
     }
@@ -218,7 +217,7 @@ public static class Program
 
         var portal = new GameObject("Portal");
         portal.AddComponent<PortalTrigger>().Font = Font;
-        Collider<BoxCollider>(portal, true, 2f);
+        AddBox(portal, true, 2f);
         portal.AddComponent<MeshRenderer>();
 
         new GameObject("MainMenu").AddComponent<MainMenu>().Font = Font;

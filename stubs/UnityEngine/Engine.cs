@@ -235,14 +235,13 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public int buildIndex;
-        public string name;
     }
 
     public static class SceneManager
     {
         public static Scene GetActiveScene()
         {
-            return new Scene { buildIndex = Engine.activeScene, name = Engine.scenes[Engine.activeScene].Item1 };
+            return new Scene { buildIndex = Engine.activeScene };
         }
 
         public static void LoadScene(int sceneBuildIndex)

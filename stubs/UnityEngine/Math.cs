@@ -58,8 +58,6 @@ namespace UnityEngine
             t = Mathf.Clamp01(t);
             return a + (b - a) * t;
         }
-
-        public override string ToString() { return string.Format("({0:0.00}, {1:0.00}, {2:0.00})", x, y, z); }
     }
 
     public struct Quaternion
@@ -79,7 +77,7 @@ namespace UnityEngine
 
         public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
 
-        public static Quaternion AngleAxis(float radians, Vector3 axis)
+        static Quaternion Rotation(float radians, Vector3 axis)
         {
             var s = (float)Math.Sin(radians / 2);
             axis = axis.normalized;
@@ -91,7 +89,7 @@ namespace UnityEngine
             forward = forward.normalized;
             var yaw = (float)Math.Atan2(forward.x, forward.z);
             var pitch = -(float)Math.Asin(Mathf.Clamp(forward.y, -1f, 1f));
-            return AngleAxis(yaw, Vector3.up) * AngleAxis(pitch, Vector3.right);
+            return Rotation(yaw, Vector3.up) * Rotation(pitch, Vector3.right);
         }
 
         public static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
@@ -236,7 +234,6 @@ namespace UnityEngine
         public static void InitState(int seed) { random = new System.Random(seed); }
         public static float value { get { return (float)random.NextDouble(); } }
         public static float Range(float min, float max) { return min + (max - min) * value; }
-        public static int Range(int min, int max) { return max <= min ? min : random.Next(min, max); }
 
         public static Vector3 insideUnitSphere
         {
