@@ -28,7 +28,7 @@ public class MainMenu : MonoBehaviour {
 		return style;
 	}
 
-	GUIStyle MakeDescritpionLabelStyle() {
+	GUIStyle MakeDescriptionLabelStyle() {
 		var padding = (int) GuiCoords.ToScreen(4);
 		var style = new GUIStyle(GUI.skin.label) {
 			font = Font,
@@ -48,7 +48,7 @@ public class MainMenu : MonoBehaviour {
 			gameTitleLabelStyle = MakeGameTitleLabelStyle();
 		}
 		if (descriptionLabelStyle == null) {
-			descriptionLabelStyle = MakeDescritpionLabelStyle();
+			descriptionLabelStyle = MakeDescriptionLabelStyle();
 		}
 
 
