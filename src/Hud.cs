@@ -150,7 +150,7 @@ public class Hud : MonoBehaviour {
 			} else {
 				GUILayout.Label("EXIT THE ROOM", exitLabelStyle);
 			}
-			GUILayout.Label("Room: " + string.Format("{0} / {1}", (levelData.LevelIndex + 1).ToString("00"), 8.ToString("00")), hudLabelStyle);
+			GUILayout.Label("Room: " + string.Format("{0} / {1}", (levelData.LevelIndex + 1).ToString("00"), LevelData.LevelCount.ToString("00")), hudLabelStyle);
 		}
 		GUILayout.EndHorizontal();
 		GUILayout.EndArea();
