@@ -38,7 +38,7 @@ public static class GuiCoords
     public static int FontSizeToScreen(int size)
     {
         InitializeIfNeeded();
-        return Mathf.CeilToInt(Screen.height / (float)referenceHeight * size);
+        return Mathf.CeilToInt(Screen.height / referenceHeight * size);
     }
 
     public static float ToScreen(float value)
@@ -55,9 +55,9 @@ public static class GuiCoords
         var screenHeight = Screen.height;
 
         var widthRelative = rect.width / referenceWidth;
-        var heightRelative = rect.height / (float)referenceHeight;
-        var xRelative = rect.x / (float)referenceWidth;
-        var yRelative = rect.y / (float)referenceHeight;
+        var heightRelative = rect.height / referenceHeight;
+        var xRelative = rect.x / referenceWidth;
+        var yRelative = rect.y / referenceHeight;
 
         return new Rect(xRelative * screenWidth,
             yRelative * screenHeight,

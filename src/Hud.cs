@@ -68,7 +68,7 @@ public class Hud : MonoBehaviour {
 		byte G = (byte)((HexVal >> 8) & 0xFF);
 		byte B = (byte)((HexVal) & 0xFF);
 
-		return new Color((float)R / 255.0f, (float)G / 255.0f, (float)B / 255.0f, 1f);
+		return new Color(R / 255.0f, G / 255.0f, B / 255.0f, 1f);
 	}
 
 	GUIStyle MakeHudLabelStyle() {
