@@ -33,9 +33,9 @@ public class Fireballer : MonoBehaviour {
 
     private void ShootOne(Vector3 direction)
     {
-        var o = (GameObject)GameObject.Instantiate(projectilePrefab);
-        var c = o.GetComponent<WeaponProjectile>();
-        c.transform.position = ShootingPoint.position;
-        c.Shoot(direction, 10f, 100f, 40, "Fireballer");
+        var projectileObject = GameObject.Instantiate(projectilePrefab);
+        var projectile = projectileObject.GetComponent<WeaponProjectile>();
+        projectile.transform.position = ShootingPoint.position;
+        projectile.Shoot(direction, 10f, 100f, 40, "Fireballer");
     }
 }
