@@ -63,9 +63,6 @@ public static class GameController
     static GameController()
     {
         LevelData = new LevelData();
-        StartLevelIndex = 0;
-
-        LevelData = new LevelData();
         FillLevelData(LevelData);
     }
 

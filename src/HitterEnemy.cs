@@ -11,11 +11,6 @@ public class HitterEnemy : MonoBehaviour, IHealthListener
     private Animation animation;
     private bool paused;
 
-    public HitterEnemy()
-    {
-
-    }
-
     public void Start()
     {
         aiPath = GetComponent<AIPath>();
